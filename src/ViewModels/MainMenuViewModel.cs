@@ -1,0 +1,12 @@
+using CyraNia.Models;
+using MvvmHelpers;
+
+namespace CyraNia.ViewModels
+{
+    public class MainMenuViewModel : AppBaseViewModel
+    {
+        public MainMenuViewModel()
+        {
+        }
+    }
+}
