@@ -1,4 +1,5 @@
 using CyraNia.Helpers;
+using Enums = CyraNia.Helpers.Enums;
 using CyraNia.Models;
 using MvvmHelpers.Commands;
 using Newtonsoft.Json;

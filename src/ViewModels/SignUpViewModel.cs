@@ -1,4 +1,5 @@
 using CyraNia.Helpers;
+using Enums = CyraNia.Helpers.Enums;
 using CyraNia.Models;
 using CyraNia.Services;
 using MvvmHelpers.Commands;
@@ -21,6 +22,12 @@ namespace CyraNia.ViewModels
 
         async void SignUp()
         {
+            IsBusy = true;
+
+            var response = await App.ServiceManager.MakeRequest(Enums.HttpRequestType.POST, "api/SignUp", _newUser);
+            await DisplayMessage(response.Message);
+
+            IsBusy = false;
         }
 
         public SignUpModel NewUser

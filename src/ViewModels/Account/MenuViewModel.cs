@@ -1,4 +1,3 @@
-using CyraNia.ViewModels.Auth;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -1,5 +1,4 @@
 using System;
-using Syncfusion.SfChat.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;

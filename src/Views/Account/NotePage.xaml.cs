@@ -1,7 +1,4 @@
-using CyraNia.General;
-using CyraNia.Models.Account;
 using CyraNia.ViewModels.Account;
-using CyraNia.Views.Popups;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

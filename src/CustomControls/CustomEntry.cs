@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace CyraNia.CustomControls
+{
+    public class CustomEntry : Entry
+    {
+    }
+}

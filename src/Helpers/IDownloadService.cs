@@ -1,0 +1,7 @@
+namespace CyraNia.Helpers
+{
+    public interface IDownloadService
+    {
+        void DownloadImage(string url);
+    }
+}

@@ -1,0 +1,7 @@
+namespace CyraNia.Models
+{
+    public class ConversationModel
+    {
+        public int ConversationId { get; set; }
+    }
+}

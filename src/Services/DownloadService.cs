@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+using System.Net.Http;
+using CyraNia.Helpers;
+using CyraNia.Services;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+
+[assembly: Dependency(typeof(DownloadService))]
+namespace CyraNia.Services
+{
+    /// <summary>
+    /// Downloads an image into the app's data folder under its own file name.
+    /// </summary>
+    public class DownloadService : IDownloadService
+    {
+        public async void DownloadImage(string url)
+        {
+            try
+            {
+                using (var client = new HttpClient())
+                {
+                    var bytes = await client.GetByteArrayAsync(url);
+                    var path = Path.Combine(FileSystem.AppDataDirectory, Path.GetFileName(new Uri(url).LocalPath));
+                    File.WriteAllBytes(path, bytes);
+                    await Application.Current.MainPage.DisplayAlert(Constant.MBoxTitle, $"Resim indirildi: {path}", "Tamam");
+                }
+            }
+            catch (Exception ex)
+            {
+                await Application.Current.MainPage.DisplayAlert(Constant.MBoxTitle, "Resim indirilemedi!", "Kapat");
+                Console.WriteLine(ex.Message);
+            }
+        }
+    }
+}
