@@ -111,7 +111,7 @@ namespace CyraNia.Host
         public string GetMD5Hash(string input) => GetHash(input);
         public Color GetNamedColor(string name) => Color.Default;
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => http.GetStreamAsync(uri, cancellationToken);
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+        public IIsolatedStorageFile GetUserStoreForApplication() => new FolderStorage();
         public void OpenUriAction(Uri uri) => Console.WriteLine($"OPEN {uri.AbsoluteUri}");
         public void QuitApplication() => Console.WriteLine("QUIT");
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(Size.Zero);
@@ -167,6 +167,18 @@ namespace CyraNia.Host
             public override Size PixelScreenSize => new Size(1080, 1920);
             public override Size ScaledScreenSize => new Size(360, 640);
             public override double ScalingFactor => 3;
+        }
+
+        // The image cache's storage: a folder in the app's data folder.
+        sealed class FolderStorage : IIsolatedStorageFile
+        {
+            static string Full(string path) => Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, "cache", path);
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult((DateTimeOffset)File.GetLastWriteTimeUtc(Full(path)));
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
         }
 
         sealed class SystemResources : ISystemResourcesProvider
