@@ -22,6 +22,7 @@ namespace CyraNia.Host
         readonly SynchronizationContext previousContext = SynchronizationContext.Current;
         readonly TextWriter previousOut = Console.Out;
         readonly StringWriter output = new StringWriter();
+        readonly SynchronizationContext context;
         int pendingOperations;
         bool disposed;
 
@@ -31,7 +32,7 @@ namespace CyraNia.Host
             Device.Info = new PhoneDisplay();
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();
             Registrar.ExtraAssemblies = new[] { typeof(App).Assembly };
-            SynchronizationContext.SetSynchronizationContext(new MainThreadContext(this));
+            SynchronizationContext.SetSynchronizationContext(context = new MainThreadContext(this));
             Console.SetOut(new TeeWriter(previousOut, output));
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) =>
             {
@@ -62,6 +63,8 @@ namespace CyraNia.Host
         void Pump(TimeSpan time, bool untilIdle)
         {
             var end = DateTime.UtcNow + time;
+            // Work started here continues here, whatever context the caller (a test runner) set.
+            SynchronizationContext.SetSynchronizationContext(context);
             while (DateTime.UtcNow < end)
             {
                 EnableShownPages();

@@ -20,8 +20,11 @@ namespace CyraNia.Host
         /// <summary>Starts the app as the phone does: new App(), then the start signal.</summary>
         public Phone Start()
         {
-            App = new App();
-            App.SendStart();
+            Platform.Post(() =>
+            {
+                App = new App();
+                App.SendStart();
+            });
             Platform.Settle();
             return this;
         }
