@@ -78,7 +78,7 @@ namespace CyraNia
                             {
                                 nextPage = new NavigationPage(new ConversationPage());
                             }
-                            Current.MainPage.Navigation.PushAsync(new NotificationPage());
+                            Current.MainPage = nextPage;
                         }
                     }
                     else
