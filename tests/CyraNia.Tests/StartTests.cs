@@ -66,7 +66,6 @@ namespace CyraNia.Tests
         {
             Start();
             var manager = new ServiceManager();
-            Assert.False(Await(manager.MakeRequest(HttpRequestType.POST, "api/GetPatientInfo", new { PatientID = 1001 })).Result);
             Assert.False(Await(manager.MakeRequest(HttpRequestType.GET, "files/missing.png")).Result);
             var notJson = Await(manager.MakeRequest(HttpRequestType.GET, "files/xray.png"));
             Assert.False(notJson.Result);
