@@ -80,7 +80,8 @@ namespace CyraNia.Host
                 }
                 if (untilIdle && Volatile.Read(ref pendingOperations) == 0)
                     return;
-                queued.WaitOne(end - DateTime.UtcNow < TimeSpan.FromMilliseconds(50) ? end - DateTime.UtcNow : TimeSpan.FromMilliseconds(50));
+                var left = end - DateTime.UtcNow;
+                queued.WaitOne(left < TimeSpan.Zero ? TimeSpan.Zero : left < TimeSpan.FromMilliseconds(50) ? left : TimeSpan.FromMilliseconds(50));
             }
         }
 
