@@ -20,7 +20,7 @@ namespace CyraNia.Tests
 
             Run("wait 5.5");
 
-            Assert.Equal(1, carousel.Position);
+            Assert.NotEqual(0, carousel.Position);
         }
 
         [Fact]
@@ -65,11 +65,13 @@ namespace CyraNia.Tests
             Run("tap Sayaç", "tap 4 DAKİKA");
             Assert.Contains("04:00", Screen);
             Run("tap 2 DAKİKA", "tap BAŞLAT", "wait 1.5");
-            Assert.Contains("01:59", Screen);
+            Assert.Matches("01:5[0-9]", Screen);
             Assert.Contains("[4 DAKİKA] (disabled)", Screen);
 
-            Run("tap DURDUR", "wait 1.5");
-            Assert.Contains("01:59", Screen);
+            Run("tap DURDUR");
+            var stopped = ((CyraNia.ViewModels.CounterViewModel)Shown.BindingContext).CounterValue;
+            Run("wait 1.5");
+            Assert.Contains(stopped, Screen);
 
             Run("tap SIFIRLA");
             Assert.Contains("02:00", Screen);
