@@ -21,14 +21,11 @@ namespace CyraNia.Services
                 using (var client = new HttpClient())
                 {
                     var bytes = await client.GetByteArrayAsync(url);
-                    var path = Path.Combine(FileSystem.AppDataDirectory, Path.GetFileName(new Uri(url).LocalPath));
-                    File.WriteAllBytes(path, bytes);
-                    await Application.Current.MainPage.DisplayAlert(Constant.MBoxTitle, $"Resim indirildi: {path}", "Tamam");
+                    File.WriteAllBytes(Path.Combine(FileSystem.AppDataDirectory, Path.GetFileName(new Uri(url).LocalPath)), bytes);
                 }
             }
             catch (Exception ex)
             {
-                await Application.Current.MainPage.DisplayAlert(Constant.MBoxTitle, "Resim indirilemedi!", "Kapat");
                 Console.WriteLine(ex.Message);
             }
         }

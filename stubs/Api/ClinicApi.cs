@@ -116,7 +116,7 @@ namespace CyraNia.Api
                     message.Attachment = FileUrl(http, name);
                 }
                 patient.Messages.Add(message);
-                return Ok(new { AttachmentUrl = message.Attachment });
+                return Ok(true);
             });
             secured.MapPost("GetPaymentSummary", (PatientRequest request) => WithPatient(data, request.PatientID, patient =>
             {

@@ -46,21 +46,11 @@ namespace Com.OneSignal
     {
         public static OneSignal Current { get; } = new OneSignal();
 
-        public string AppId { get; private set; }
-        public Dictionary<string, bool> InitSettings { get; private set; }
         public NotificationOpened NotificationOpenedHandler { get; private set; }
 
-        public OneSignal StartInit(string appId)
-        {
-            AppId = appId;
-            return this;
-        }
+        public OneSignal StartInit(string appId) => this;
 
-        public OneSignal Settings(Dictionary<string, bool> settings)
-        {
-            InitSettings = settings;
-            return this;
-        }
+        public OneSignal Settings(Dictionary<string, bool> settings) => this;
 
         public OneSignal HandleNotificationOpened(NotificationOpened handler)
         {

@@ -6,9 +6,9 @@ namespace Syncfusion.Licensing
 {
     public static class SyncfusionLicenseProvider
     {
-        public static string RegisteredKey { get; private set; }
+        static string registeredKey;
 
-        public static void RegisterLicense(string key) => RegisteredKey = key;
+        public static void RegisterLicense(string key) => registeredKey = key;
 
         // No Syncfusion key exists here, so no key is valid: the controls run unlicensed and say so.
         public static bool ValidateLicense() => false;

@@ -37,15 +37,14 @@ namespace Xamarin.Essentials
 
     public struct DisplayInfo
     {
-        public DisplayInfo(double width, double height) { Width = width; Height = height; }
-        public double Width { get; }
+        public DisplayInfo(double height) => Height = height;
         public double Height { get; }
     }
 
     public static class DeviceDisplay
     {
-        // A phone-sized display, in pixels.
-        public static DisplayInfo MainDisplayInfo => new DisplayInfo(1080, 1920);
+        // A phone-sized display: 1920 pixels high.
+        public static DisplayInfo MainDisplayInfo => new DisplayInfo(1920);
     }
 
     public static class FileSystem
