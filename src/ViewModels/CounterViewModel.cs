@@ -8,6 +8,9 @@ namespace CyraNia.ViewModels
         private int timerSec = 0;
         int timerMin = 2;
         private bool timerIsEnabled = false;
+        // Each start gets a new number; a timer whose number is no longer the current one stops,
+        // so a quick reset and start does not leave the old timer running beside the new one.
+        private int timerRun = 0;
 
         public Command StartCounterCommand { get; }
         public Command StopCounterCommand { get; }
@@ -70,9 +73,10 @@ namespace CyraNia.ViewModels
 
         void StartTimer()
         {
+            int run = ++timerRun;
             Xamarin.Forms.Device.StartTimer(TimeSpan.FromSeconds(1), () =>
             {
-                if (!timerIsEnabled)
+                if (!timerIsEnabled || run != timerRun)
                     return false;
 
                 Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>

@@ -76,6 +76,10 @@ namespace CyraNia.Tests
             Run("tap SIFIRLA");
             Assert.Contains("02:00", Screen);
             Assert.Contains("[4 DAKİKA]" + System.Environment.NewLine, Screen);
+
+            // A start right after a reset runs one timer, not the old one beside it.
+            Run("tap BAŞLAT", "wait 1.5", "tap SIFIRLA", "tap BAŞLAT", "wait 2.5");
+            Assert.Matches("01:5[789]", Screen);
         }
 
         [Fact]
