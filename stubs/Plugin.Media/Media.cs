@@ -15,11 +15,13 @@ namespace Plugin.Media.Abstractions
         public int? MaxWidthHeight { get; set; }
     }
 
-    public class MediaFile
+    public class MediaFile : IDisposable
     {
         public MediaFile(string path) => Path = path;
         public string Path { get; }
         public Stream GetStream() => File.OpenRead(Path);
+        // The stand-in keeps nothing open itself; each stream from GetStream is the caller's.
+        public void Dispose() { }
     }
 
     public class MediaImplementation

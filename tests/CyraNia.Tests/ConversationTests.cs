@@ -61,6 +61,13 @@ namespace CyraNia.Tests
             StopApi();
             Run("type Mesaj yazın Ulaşmayacak mesaj", "tap Gönder");
             Assert.DoesNotContain("Ulaşmayacak mesaj", Screen);
+
+            // With no history loaded there is no conversation to send into.
+            Environment.SetEnvironmentVariable("CYRANIA_GALLERY_PHOTO", Path.Combine(AppContext.BaseDirectory, "files", "photo-side.png"));
+            Run("back", "tap Mesajlarım", "type Mesaj yazın Yüklenmeden mesaj", "tap Gönder", "tap Ekle");
+            Assert.DoesNotContain("Yüklenmeden mesaj", Screen);
+            Assert.DoesNotContain("photo-side.png", Screen);
+            Assert.DoesNotContain("ERROR", Phone.Platform.Output);
         }
 
         [Fact]

@@ -121,19 +121,27 @@ namespace CyraNia.ViewModels.Account
                     OnPropertyChanged(nameof(Messages));
                 }
             }
-            catch
+            catch (Exception e)
             {
+                Console.WriteLine(e.Message);
             }
             IsBusy = false;
         }
 
         /// <summary>
-        /// The chat control has already added the typed message; on a failed send it is removed
-        /// again so the screen matches the server.
+        /// The chat control has already added the typed message; on a failed send, or with no
+        /// conversation loaded to send it into, it is removed again so the screen matches the
+        /// server.
         /// </summary>
         private async void SendMessage(object parameter)
         {
             var eventArgs = parameter as SendMessageEventArgs;
+            if (convDetail?.ConversationDetail == null)
+            {
+                _messages.Remove(eventArgs.Message);
+                eventArgs.Handled = true;
+                return;
+            }
 
             // The first web or ftp address in the text marks the whole message as a link and
             // becomes its attachment URL.
@@ -214,6 +222,10 @@ namespace CyraNia.ViewModels.Account
 
         private async void AttachmentButtonTapped(object sender)
         {
+            // With no conversation loaded there is nothing to send a photo into.
+            if (convDetail?.ConversationDetail == null)
+                return;
+
             // Without gallery permission the user is told why and nothing is picked.
             if (!await PermissionHelper.GetPermission<Permissions.Photos>())
             {
@@ -230,7 +242,7 @@ namespace CyraNia.ViewModels.Account
             }
 
             // The picked photo is scaled so its longer side is at most 1080 pixels before upload.
-            MediaFile file = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions
+            using MediaFile file = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions
             {
                 PhotoSize = PhotoSize.MaxWidthHeight,
                 MaxWidthHeight = 1080,
@@ -242,7 +254,7 @@ namespace CyraNia.ViewModels.Account
                 return;
             }
 
-            Stream stream = file.GetStream();
+            using Stream stream = file.GetStream();
             // The whole file is read into memory for base64 encoding; a single read is assumed to
             // fill the buffer.
             byte[] bytes = new byte[stream.Length];
