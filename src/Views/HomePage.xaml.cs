@@ -18,12 +18,14 @@ namespace CyraNia.Views
             // Device.StartTimer runs this callback on the UI thread.
             Device.StartTimer(TimeSpan.FromSeconds(5), () =>
             {
-                int count = viewModel.Announcements.Count;
-                // Skipping an empty list avoids modulo by zero; with 3 announcements, position 2
-                // wraps back to 0.
+                int count = viewModel.Announcements?.Count ?? 0;
+                // Skipping an empty or not yet loaded list avoids modulo by zero; with 3
+                // announcements, position 2 wraps back to 0.
                 if (count > 0)
                     carouselAnnoucement.Position = (carouselAnnoucement.Position + 1) % count;
-                return true; // True = Repeat again, False = Stop the timer
+                // True = Repeat again, False = Stop the timer: it stops once the page is popped or
+                // its navigation page is no longer the app's main page.
+                return Parent == Application.Current.MainPage;
             });
         }
 

@@ -21,6 +21,16 @@ namespace CyraNia.Tests
             Run("wait 5.5");
 
             Assert.NotEqual(0, carousel.Position);
+
+            // Announcements that take longer than the first move leave the page as it is.
+            var silentApi = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            silentApi.Start();
+            System.Environment.SetEnvironmentVariable("CYRANIA_API_URL", $"http://{silentApi.LocalEndpoint}/");
+            Start();
+            Phone.Platform.Wait(1);
+            silentApi.Stop();
+            Assert.IsType<HomePage>(Shown);
+            Assert.DoesNotContain("ERROR", Phone.Platform.Output);
         }
 
         [Fact]
