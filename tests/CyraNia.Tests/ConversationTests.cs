@@ -28,10 +28,10 @@ namespace CyraNia.Tests
             Run("tap Dosyayı Görüntüle");
             Assert.Contains("OPEN https://clinic.example/files/bakim-talimatlari.pdf", Phone.Platform.Output);
 
-            Run("type Mesaj yazın Merhaba doktor", "tap Gönder", "type Mesaj yazın Bakın https://example.com/rapor.pdf", "tap Gönder");
+            Run("type Mesaj yazın Merhaba doktor", "tap Gönder", "type Mesaj yazın Bakın https://example.com/rapor.pdf?sayfa=2", "tap Gönder");
             var sent = Data.Patients[0].Messages.TakeLast(2).ToList();
             Assert.Equal((1, "Merhaba doktor"), (sent[0].Type, sent[0].Message));
-            Assert.Equal((3, "https://example.com/rapor.pdf"), (sent[1].Type, sent[1].Attachment));
+            Assert.Equal((3, "https://example.com/rapor.pdf?sayfa=2"), (sent[1].Type, sent[1].Attachment));
 
             Run("back", "tap Mesajlarım");
             Assert.Contains($"Elif Yılmaz {DateTime.Now:HH}", Screen);

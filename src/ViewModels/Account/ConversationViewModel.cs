@@ -145,7 +145,7 @@ namespace CyraNia.ViewModels.Account
 
             // The first web or ftp address in the text marks the whole message as a link and
             // becomes its attachment URL.
-            Regex r = new Regex(@"(ht|f)tp(s?)\:\/\/[0-9a-zA-Z]([-.\w]*[0-9a-zA-Z])*(:(0-9)*)*(\/?)([a-zA-Z0-9\-\.\?\,\'\/\\\+&%\$#_]*)?");
+            Regex r = new Regex(@"(ht|f)tp(s?)\:\/\/[0-9a-zA-Z]([-.\w]*[0-9a-zA-Z])*(:(0-9)*)*(\/?)([a-zA-Z0-9\-\.\?\,\'\/\\\+&%\$#_=]*)?");
             Match m = r.Match(eventArgs.Message.Text);
 
             int messageType = (int)APIMessageType.TEXT;
