@@ -224,7 +224,9 @@ namespace CyraNia.ViewModels.Account
         {
             // With no conversation loaded there is nothing to send a photo into.
             if (convDetail?.ConversationDetail == null)
+            {
                 return;
+            }
 
             // Without gallery permission the user is told why and nothing is picked.
             if (!await PermissionHelper.GetPermission<Permissions.Photos>())
