@@ -45,8 +45,7 @@ namespace CyraNia
             {
                 User = new UserModel();
             }
-            Page firstPage = defaultPage == null ? new NavigationPage(new HomePage()) : defaultPage;
-            MainPage = firstPage;
+            MainPage = defaultPage == null ? new NavigationPage(new HomePage()) : defaultPage;
             // Must follow the MainPage assignment, since the alerts are shown on MainPage. It runs
             // without being awaited, so start-up continues while the prompts are open.
             CheckRequiredPermission();
@@ -57,7 +56,6 @@ namespace CyraNia
                     var payload = result.notification.payload;
                     var additionalData = payload.additionalData;
                     string message = payload.body;                     
-                    string actionId = result.action.actionID;
                     System.Console.WriteLine("HandleNotificationOpened: " + message);
                     var nextPage = new NavigationPage(new NotificationPage());
                     // Without additional data, the root page is replaced by the notification list.

@@ -47,8 +47,7 @@ namespace CyraNia.ViewModels
 
         async void OpenMap(string mapId)
         {
-            var _ = int.TryParse(mapId, out int _mapId);
-            if (_)
+            if (int.TryParse(mapId, out int _mapId))
             {
                 var data = _locations.Where(w => w.Id == _mapId).FirstOrDefault();
                 if (data != null) 

@@ -53,8 +53,7 @@ namespace CyraNia.ViewModels
 
         void SetTimer(string minute)
         {
-            var _ = int.TryParse(minute, out int _minute);
-            if (_)
+            if (int.TryParse(minute, out int _minute))
             {
                 timerMin = _minute;
                 OnPropertyChanged(nameof(CounterValue));

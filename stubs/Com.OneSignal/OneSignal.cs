@@ -28,14 +28,8 @@ namespace Com.OneSignal.Abstractions
         public OSNotificationPayload payload = new OSNotificationPayload();
     }
 
-    public class OSNotificationAction
-    {
-        public string actionID;
-    }
-
     public class OSNotificationOpenedResult
     {
-        public OSNotificationAction action = new OSNotificationAction();
         public OSNotification notification = new OSNotification();
     }
 }

@@ -283,8 +283,6 @@ namespace CyraNia.ViewModels.Account
                 AttachmentType = Path.GetExtension(file.Path)
             };
 
-            var postString = JsonConvert.SerializeObject(message);
-
             ResponseModel response = await App.ServiceManager.MakeRequest(HttpRequestType.POST, "api/SendMessage", message, true);
             if (response.Result)
             {
