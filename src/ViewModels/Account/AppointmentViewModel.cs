@@ -36,7 +36,7 @@ namespace CyraNia.ViewModels.Account
             {
                 var param = new
                 {
-                    Id = Convert.ToInt32(parameter)
+                    Id = parameter
                 };
 
                 var response = await App.ServiceManager.MakeRequest(Enums.HttpRequestType.POST, "api/AppointmentConfirm", param, true);
@@ -61,11 +61,11 @@ namespace CyraNia.ViewModels.Account
         {
             IsBusy = true;
 
-            var _patient = await UpdateUserInfo();
+            var patient = await UpdateUserInfo();
 
-            if (_patient != null && _patient.NextAppointmentDate > DateTime.MinValue && _patient.NextAppointmentStartTime != null)
+            if (patient != null && patient.NextAppointmentDate > DateTime.MinValue && patient.NextAppointmentStartTime != null)
             {
-                _nextAppointment = $"{_patient.NextAppointmentDate.Value.ToString("dd.MM.yyyy")}, {_patient.NextAppointmentStartTime.Value.ToString(@"hh\:mm")}, {_patient.NextAppointmentClinic}";
+                _nextAppointment = $"{patient.NextAppointmentDate.Value.ToString("dd.MM.yyyy")}, {patient.NextAppointmentStartTime.Value.ToString(@"hh\:mm")}, {patient.NextAppointmentClinic}";
             }
 
             var param = new
@@ -77,12 +77,12 @@ namespace CyraNia.ViewModels.Account
             if (response.Result)
             {
                 _nextConfirmAppointment = Newtonsoft.Json.JsonConvert.DeserializeObject<AppointmentModel>(response.Data.ToString());
-                if (_patient != null && _nextConfirmAppointment.AppointmentDate == _patient.NextAppointmentDate)
+                if (patient != null && _nextConfirmAppointment.AppointmentDate == patient.NextAppointmentDate)
                 {
                     _nextAppointment = null;
                 }
                 else
-                if (_patient != null && _nextConfirmAppointment.AppointmentDate >= _patient.NextAppointmentDate)
+                if (patient != null && _nextConfirmAppointment.AppointmentDate >= patient.NextAppointmentDate)
                 {
                     _nextConfirmAppointment = null;
                 }

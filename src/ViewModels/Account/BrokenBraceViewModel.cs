@@ -78,7 +78,7 @@ namespace CyraNia.ViewModels.Account
                             MessageFromId = App.User.PatientID,
                             MessageStatusId = 1,
                             MessageToId = 0,
-                            MessageTypeId = 1,
+                            MessageTypeId = (int)MessageType.TEXT,
                             SendedDatetime = DateTime.Now.ToString("dd-MM-yyyy HH:mm:ss"),
                             CreatedDatetime = DateTime.Now.ToString("dd-MM-yyyy HH:mm:ss")
                         };
@@ -109,7 +109,7 @@ namespace CyraNia.ViewModels.Account
         /// The counter is read from the user object at each access, so it reflects the increment
         /// made after a successful send.
         /// </summary>
-        public int TotalBrokenBraceCount => Convert.ToInt32(App.User.Rebond);
+        public int TotalBrokenBraceCount => App.User.Rebond;
         #endregion
     }
 }
