@@ -17,7 +17,7 @@ namespace CyraNia.Views.Account
         /// Clearing the selection keeps rows from staying highlighted; the repeat event with null
         /// changes nothing.
         /// </summary>
-        void lstDelayedReconciliation_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        void LstBrokenBraces_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             ((ListView)sender).SelectedItem = null;
         }
