@@ -9,7 +9,7 @@ namespace CyraNia.Tests
     public class AccountTests : AppTest
     {
         [Fact]
-        public void J8_LoginChecksTheFieldsAndSavesTheUser()
+        public void LoginChecksTheFieldsAndSavesTheUser()
         {
             Start();
             Run("tap Hesabım");
@@ -37,7 +37,7 @@ namespace CyraNia.Tests
         }
 
         [Fact]
-        public void J9_LogoutClearsTheSavedUser()
+        public void LogoutClearsTheSavedUser()
         {
             StartSignedIn();
             Run("tap Tedavim", "tap Çıkış");
@@ -51,7 +51,7 @@ namespace CyraNia.Tests
         }
 
         [Fact]
-        public void J10_SignUpSendsTheFormAndShowsTheAnswer()
+        public void SignUpSendsTheFormAndShowsTheAnswer()
         {
             Start();
             Run("tap Hesabım", "tap Üye Ol");
@@ -67,7 +67,7 @@ namespace CyraNia.Tests
         }
 
         [Fact]
-        public void J11_AccountShowsThePatientAndChangesThePassword()
+        public void AccountShowsThePatientAndChangesThePassword()
         {
             StartSignedIn();
             Run("tap Hesabım");

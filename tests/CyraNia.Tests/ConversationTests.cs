@@ -17,7 +17,7 @@ namespace CyraNia.Tests
         }
 
         [Fact]
-        public void J20_HistoryLoadsAndTextAndLinksAreSent()
+        public void HistoryLoadsAndTextAndLinksAreSent()
         {
             Assert.IsType<ConversationPage>(Shown);
             var screen = Screen;
@@ -40,7 +40,7 @@ namespace CyraNia.Tests
         }
 
         [Fact]
-        public void J20_GalleryPhotoIsSentOnlyWhenOneIsPicked()
+        public void GalleryPhotoIsSentOnlyWhenOneIsPicked()
         {
             var count = Data.Patients[0].Messages.Count;
             Run("tap Ekle");
@@ -56,7 +56,7 @@ namespace CyraNia.Tests
         }
 
         [Fact]
-        public void J20_RefusedSendIsTakenOffTheScreen()
+        public void RefusedSendIsTakenOffTheScreen()
         {
             StopApi();
             Run("type Mesaj yazın Ulaşmayacak mesaj", "tap Gönder");
@@ -71,7 +71,7 @@ namespace CyraNia.Tests
         }
 
         [Fact]
-        public void J20_TappedImageDownloadsOnlyOnRequest()
+        public void TappedImageDownloadsOnlyOnRequest()
         {
             var file = Path.Combine(DataDir, "xray.png");
             Run("tap xray.png");

@@ -11,7 +11,7 @@ namespace CyraNia.Tests
         public PublicPagesTests() => Start();
 
         [Fact]
-        public void J2_HomeShowsTheAnnouncementsAndMovesOnEveryFiveSeconds()
+        public void HomeShowsTheAnnouncementsAndMovesOnEveryFiveSeconds()
         {
             var carousel = Phone.Elements(Shown).OfType<CarouselView>().Single();
             Assert.Equal(Data.Announcements, carousel.ItemsSource.Cast<string>());
@@ -34,7 +34,7 @@ namespace CyraNia.Tests
         }
 
         [Fact]
-        public void J3_MenuOpensPagesAndClosesBackHome()
+        public void MenuOpensPagesAndClosesBackHome()
         {
             Run("tap Menü");
             Assert.IsType<MainMenuPage>(Shown);
@@ -47,7 +47,7 @@ namespace CyraNia.Tests
         }
 
         [Fact]
-        public void J3_MenuLinksVersionAndHome()
+        public void MenuLinksVersionAndHome()
         {
             Run("tap Menü", "tap ic_facebook.png", "tap ic_instagram.png");
             Assert.Contains("OPEN https://www.facebook.com/exampleclinic/", Phone.Platform.Output);
@@ -59,7 +59,7 @@ namespace CyraNia.Tests
         }
 
         [Fact]
-        public void J4_AboutAndClinicOpenWithTheirTexts()
+        public void AboutAndClinicOpenWithTheirTexts()
         {
             Run("tap Hakkımızda");
             Assert.IsType<AboutPage>(Shown);
@@ -70,7 +70,7 @@ namespace CyraNia.Tests
         }
 
         [Fact]
-        public void J5_TimerCountsDownStopsAndResets()
+        public void TimerCountsDownStopsAndResets()
         {
             Run("tap Sayaç", "tap 4 DAKİKA");
             Assert.Contains("04:00", Screen);
@@ -93,7 +93,7 @@ namespace CyraNia.Tests
         }
 
         [Fact]
-        public void J6_ContactDialsAndShowsEachClinicOnTheMap()
+        public void ContactDialsAndShowsEachClinicOnTheMap()
         {
             Run("tap İletişim", "tap Santral: 0212 555 01 20", "tap GSM: 0500 555 01 40");
             var maps = Phone.Elements(Shown).OfType<Button>().Where(b => b.Text == "HARİTADA GÖSTER").ToList();
@@ -108,7 +108,7 @@ namespace CyraNia.Tests
         }
 
         [Fact]
-        public void J7_HelpListsTheQuestionsAndClearsTheSelection()
+        public void HelpListsTheQuestionsAndClearsTheSelection()
         {
             Run("tap Menü", "tap Yardım");
             var list = Phone.Elements(Shown).OfType<ListView>().Single();

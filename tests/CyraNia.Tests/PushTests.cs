@@ -7,7 +7,7 @@ namespace CyraNia.Tests
     public class PushTests : AppTest
     {
         [Fact]
-        public void J21_OpenedNotificationShowsItsPage()
+        public void OpenedNotificationShowsItsPage()
         {
             Start();
             Run("push Randevu appointment");

@@ -12,7 +12,7 @@ namespace CyraNia.Tests
     public class StartTests : AppTest
     {
         [Fact]
-        public void J1_StartsOnHomeWithoutLoginAndSavesTheSettings()
+        public void StartsOnHomeWithoutLoginAndSavesTheSettings()
         {
             Start();
 
@@ -30,7 +30,7 @@ namespace CyraNia.Tests
         }
 
         [Fact]
-        public void J1_StartsWithTheSavedLogin()
+        public void StartsWithTheSavedLogin()
         {
             Directory.CreateDirectory(DataDir);
             var saved = new UserModel { PatientID = 1001, FirstName = "Elif", LastName = "Yılmaz" };

@@ -12,7 +12,7 @@ namespace CyraNia.Tests
     public class TreatmentTests : AppTest
     {
         [Fact]
-        public void J12_TreatmentTilesOpenTheirPagesOnlyWhenSignedIn()
+        public void TreatmentTilesOpenTheirPagesOnlyWhenSignedIn()
         {
             Start();
             Run("tap Menü", "tap Tedavim");
@@ -36,7 +36,7 @@ namespace CyraNia.Tests
         }
 
         [Fact]
-        public void J13_AppointmentIsConfirmedAndPastOnesOpenByKind()
+        public void AppointmentIsConfirmedAndPastOnesOpenByKind()
         {
             StartSignedIn();
             var next = DateTime.Today.AddDays(7).ToString("dd.MM.yyyy");
@@ -61,7 +61,7 @@ namespace CyraNia.Tests
         }
 
         [Fact]
-        public void J14_NotesOpenInExpanders()
+        public void NotesOpenInExpanders()
         {
             StartSignedIn();
             Run("tap Tedavim", "tap Tedavi Notlarım");
@@ -73,7 +73,7 @@ namespace CyraNia.Tests
         }
 
         [Fact]
-        public void J15_PhotoOpensInTheViewerAndCloses()
+        public void PhotoOpensInTheViewerAndCloses()
         {
             StartSignedIn();
             Run("tap Tedavim", "tap Tedavi Fotoğraflarım");
@@ -89,7 +89,7 @@ namespace CyraNia.Tests
         }
 
         [Fact]
-        public void J16_BrokenBracesAreSentCountedAndSummed()
+        public void BrokenBracesAreSentCountedAndSummed()
         {
             StartSignedIn();
             var patient = Data.Patients[0];
@@ -112,7 +112,7 @@ namespace CyraNia.Tests
         }
 
         [Fact]
-        public void J17_HygieneScoreAndItsColourBand()
+        public void HygieneScoreAndItsColourBand()
         {
             Data.Patients[0].Cleanliness = 7.5;
             StartSignedIn();
@@ -128,7 +128,7 @@ namespace CyraNia.Tests
         }
 
         [Fact]
-        public void J18_PaymentsSplitOverdueAndUpcomingAtThisMonth()
+        public void PaymentsSplitOverdueAndUpcomingAtThisMonth()
         {
             StartSignedIn();
             Run("tap Tedavim", "tap Ödeme ve Mutabakat");
@@ -146,7 +146,7 @@ namespace CyraNia.Tests
         }
 
         [Fact]
-        public void J19_NotificationsSplitAtTenDays()
+        public void NotificationsSplitAtTenDays()
         {
             StartSignedIn();
             Run("tap Tedavim", "tap Bildirimler");
